@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+
+using DataStore;
+
+namespace AudioViewer {
+   /// <summary>
+   /// Random utility functions
+   /// </summary>
+   class Util {
+
+      /// <summary>
+      /// Peak data handling
+      /// </summary>
+      /// <param name="dec">Number of samples to decimate with</param>
+      /// <param name="start">Start point</param>
+      /// <param name="stop">End point</param>
+      /// <param name="data">Input data</param>
+      /// <returns></returns>
+      public static List<MinMxPoint> DecimatePeak(int dec, int start, int stop, short[] data) {
+         // Blocks hold dec+1 samples, because the post-increment test first passes when
+         // decimateCount equals dec. With dec=2, samples 0-2 make the first point.
+         List<MinMxPoint> returnData = new List<MinMxPoint>();
+         double max = Double.MinValue;
+         double min = Double.MaxValue;
+         int decimateCount = 0;
+         for(int count = start; count < stop; count++) {
+            // Dividing by 32768 scales a short into [-1, 1).
+            double val = (double)data[count] / 32768.0;
+            if(val > max)
+               max = val;
+            if(val < min)
+               min = val;
+            // A trailing partial block is dropped, and an empty range returns an empty list.
+            if(decimateCount++ >= dec) {
+               returnData.Add(new MinMxPoint() { Min = min, Max = max });
+               decimateCount = 0;
+               max = Double.MinValue;
+               min = Double.MaxValue;
+            }
+         }
+
+         return returnData;
+      }
+
+      /// <summary>
+      /// RMS data handling
+      /// </summary>
+      /// <param name="dec">Number of samples to decimate with</param>
+      /// <param name="start">Start point</param>
+      /// <param name="stop">End point</param>
+      /// <param name="data">Input data</param>
+      /// <returns></returns>
+      public static List<MinMxPoint> DecimateRms(int dec, int start, int stop, short[] data) {
+         List<MinMxPoint> returnData = new List<MinMxPoint>();
+         double square = 0;
+         int decimateCount = 0;
+         for(int count = start; count < stop; count++) {
+            double val = (double)data[count] / 32768.0;
+            square += val * val;
+            if(decimateCount++ >= dec) {
+               // decimateCount has already been incremented here, so it equals the number of
+               // samples summed, dec+1.
+               square = Math.Sqrt(square / (double)decimateCount);
+               // Min holds the positive RMS and Max its negative, mirroring the envelope about
+               // zero.
+               returnData.Add(new MinMxPoint() { Min = square, Max = -square });
+               decimateCount = 0;
+               square = 0;
+            }
+         }
+         return returnData;
+      }
+
+      /// <summary>
+      /// Return a double array in the range
+      /// </summary>
+      /// <param name="data"></param>
+      /// <param name="start"></param>
+      /// <param name="stop"></param>
+      /// <returns></returns>
+      public static double[] GetRangeToDouble(short[] data, int start, int stop) {
+         // The array has one more slot than the samples copied, so the last element stays 0.
+         double[] returnData = new double[stop - start + 1];
+         int returnDataIndex = 0;
+         for(int count = start; count < stop; count++) {
+            returnData[returnDataIndex++] = (double)data[count] / 32768.0;
+         }
+         return returnData;
+      }
+
+      // Remove the data points in the range (start to stop)
+      public static short[] RemoveRange(short[] data, int start, int stop) {
+         // Keeps data[0..start] including start, then data[stop..end]. For length 10, start 2 and
+         // stop 5 it keeps 3+5=8 values in an array of 8.
+         short[] returnData = new short[start + data.Length - stop + 1];
+         int newData = 0;
+         for(int count = 0; count <= start; count++) {
+            returnData[newData++] = data[count];
+         }
+         for(int count = stop; count < data.Length; count++) {
+            returnData[newData++] = data[count];
+         }
+         return returnData;
+      }
+
+      // Return a short array in the range. Start is included, stop excluded
+      public static short[] GetRangeToShort(short[] data, int start, int stop) {
+         // Length is stop-start+1, so the final element stays 0.
+         short[] returnData = new short[stop - start + 1];
+         int returnDataIndex = 0;
+         for(int count = start; count < stop; count++) {
+            returnData[returnDataIndex++] = data[count];
+         }
+         return returnData;
+      }
+   }
+}
