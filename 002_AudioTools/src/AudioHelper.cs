@@ -619,11 +619,11 @@ namespace AudioTools
                     }
                     if (bitsPerSample == 8)
                     {
-                        // Unsigned 8-bit values are widened by ×128, so 255 becomes 32640.
+                        // Unsigned 8-bit values are widened as (b - 128) << 8, so 255 becomes 32512.
                         var data = Array.ConvertAll(stream.ToArray(), item => (short)item);
                         for (int i = 0; i < data.Length; i++)
                         {
-                            data[i] = (short)(data[i] * 128);
+                            data[i] = (short)((data[i] - 128) << 8);
                         }
                         return data;
                     }
@@ -907,8 +907,8 @@ namespace AudioTools
                 using (LameMP3FileWriter writer = new LameMP3FileWriter(ms, waveformat, 128))
                 {
                     writer.Write(rawSampleData, 0, rawSampleData.Length);
-                    return GetShortFromBytes(ms.ToArray());
                 }
+                return GetShortFromBytes(ms.ToArray());
             }
         }
 
