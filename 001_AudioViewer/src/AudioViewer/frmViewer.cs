@@ -152,8 +152,6 @@ namespace AudioViewer
             // dont try to load a second time while we are loading
             if (!toolStrip1.Enabled) return;
 
-            if (!File.Exists(filename)) throw new FileNotFoundException();
-
             tsStatusbar.Text = "Loading...";
             tsStatusbar.BackColor = Color.Orange;
             // Repaints the status strip now, before the blocking setup below.
@@ -166,6 +164,8 @@ namespace AudioViewer
 
             try
             {
+                if (!File.Exists(filename)) throw new FileNotFoundException();
+
                 if (!string.IsNullOrEmpty(filename))
                 {
                     // dispose the player
@@ -2273,7 +2273,6 @@ namespace AudioViewer
             this.zedGraphControl1.SelectModifierKeys = System.Windows.Forms.Keys.None;
             this.zedGraphControl1.Size = new System.Drawing.Size(507, 239);
             this.zedGraphControl1.TabIndex = 6;
-            this.zedGraphControl1.Visible = false;
             this.zedGraphControl1.ContextMenuBuilder += new ZedGraph.ZedGraphControl.ContextMenuBuilderEventHandler(this.zedGraphControl1_ContextMenuBuilder);
             this.zedGraphControl1.ZoomEvent += new ZedGraph.ZedGraphControl.ZoomEventHandler(this.zedGraphControl1_ZoomEvent);
             this.zedGraphControl1.ScrollDoneEvent += new ZedGraph.ZedGraphControl.ScrollDoneHandler(this.zedGraphControl1_ScrollDoneEvent);

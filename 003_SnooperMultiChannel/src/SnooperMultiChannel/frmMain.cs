@@ -1344,6 +1344,13 @@ namespace SnooperMultiChannel
 
         private void showBalloon(string title, string body)
         {
+            if (showNotifications)
+            {
+                notifyIcon1.BalloonTipTitle = title;
+                notifyIcon1.BalloonTipText = body;
+                notifyIcon1.Visible = true;
+                notifyIcon1.ShowBalloonTip(3000);
+            }
         }
 
         private void contextMenuStrip1_Opening(object sender, System.ComponentModel.CancelEventArgs e)
@@ -1467,7 +1474,11 @@ namespace SnooperMultiChannel
             {
                 frmApplyXmlFile frm = new frmApplyXmlFile();
                 if (frm.ShowDialog() == DialogResult.OK)
+                {
+                    foreach (frmApplyXmlFile.ChannelSetup c in frm.Channels)
+                        SetSnooperGeneralSettings(c.Channel, c.Port, c.WcfEnable, c.DevId, c.Dir, c.RecWhenStart, c.EnumerateDevId);
                     btnRefresh_Click(null, null);
+                }
             }
         }
 
@@ -1589,12 +1600,14 @@ namespace SnooperMultiChannel
 
                         // Channels are numbered from 1, the loop index from 0.
                         int ret = GetFileCount(ch + 1, out dt, out filesize);
+                        int chNo = ch + 1;
 
                         totalSize += filesize;
                         totalCount += ret;
 
                         this.BeginInvoke((MethodInvoker)delegate ()
                         {
+                            SetInfoDisplay(chNo, ret, Tools.BytesToString(filesize), dt.ToString("yyyy-MM-dd HH:mm:ss"));
                         });
                         // A short pause between channels spaces out the directory scans.
                         Thread.Sleep(10);
@@ -1860,7 +1873,7 @@ namespace SnooperMultiChannel
             if (lvRecordings.SelectedItems.Count == 0)
                 return;
 
-            Process.Start(((FileInfo)lvRecordings.SelectedItems[0].Tag).FullName);
+            Process.Start("explorer.exe", ((FileInfo)lvRecordings.SelectedItems[0].Tag).FullName);
         }
 
         private void showInFolderToolStripMenuItem_Click(object sender, EventArgs e)
@@ -2055,7 +2068,7 @@ namespace SnooperMultiChannel
 
         private void logToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            Process.Start(Tools.GetLogFileName("file"));
+            Process.Start("explorer.exe", Tools.GetLogFileName("file"));
         }
 
         private void viewToolStripMenuItem_Click(object sender, EventArgs e)
