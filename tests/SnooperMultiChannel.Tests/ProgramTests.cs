@@ -84,6 +84,7 @@ namespace SnooperMultiChannel.Tests
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
+                File.AppendAllText("/tmp/c1dbg.txt", "tick " + string.Join(",", Application.OpenForms.Cast<Form>().Select(x => x.GetType().Name + "/" + x.Visible)) + "\n");
                 Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && match(x));
                 if (f == null)
                     return;
