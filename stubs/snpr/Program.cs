@@ -4,7 +4,8 @@
 //   snpr.exe -uninstall -id=N   removes that service
 //   snpr.exe -service -id=N     runs channel N as a service: named pipe SnooperProPipe-N takes
 //                               "enable", "disable", "setlevel <dB>"; the event service on the
-//                               channel's [WCF] PORT (loopback) speaks the protocol written in
+//                               channel's [WCF] PORT (loopback; off when [WCF] ENABLED is false)
+//                               speaks the protocol written in
 //                               stubs/HostStubs/SnooperWcfClient/SnooperChannel.cs
 //   snpr.exe -id=N              shows channel N's snooper.ini in a small window
 // Channel N's snooper.ini is LocalApplicationData/Snooper Multi Channel/config-N/snooper.ini.
@@ -22,6 +23,7 @@ using System.ServiceProcess;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using IniHandler;
 
 namespace snpr
 {
@@ -44,8 +46,13 @@ namespace snpr
                 if (args.Contains("-install"))
                 {
                     if (!File.Exists(ini))
-                        File.WriteAllText(ini, "[GENERAL]\nDEFAULTDIR=" + Path.Combine(Path.GetDirectoryName(ini), "recordings") +
-                            "\nSTART3=1\n[WCF]\nENABLED=1\nPORT=" + (9100 + id) + "\n");
+                    {
+                        IniReader cfg = new IniReader(ini);
+                        cfg.Write("GENERAL", "DEFAULTDIR", Path.Combine(Path.GetDirectoryName(ini), "recordings"));
+                        cfg.Write("GENERAL", "START3", 1);
+                        cfg.Write("WCF", "ENABLED", 1);
+                        cfg.Write("WCF", "PORT", 9100 + id);
+                    }
                     ServiceController.Install(name, "Snooper Professional channel " + id,
                         "\"" + Assembly.GetEntryAssembly().Location + "\" -service -id=" + id);
                 }
@@ -78,21 +85,6 @@ namespace snpr
             Directory.CreateDirectory(dir);
             return Path.Combine(dir, "snooper.ini");
         }
-
-        public static string ReadIni(string file, string section, string key, string def)
-        {
-            string current = "";
-            foreach (string raw in File.Exists(file) ? File.ReadAllLines(file) : new string[0])
-            {
-                string line = raw.Trim();
-                if (line.StartsWith("[") && line.EndsWith("]"))
-                    current = line.Substring(1, line.Length - 2);
-                else if (current.Equals(section, StringComparison.OrdinalIgnoreCase) && line.Contains("=") &&
-                    line.Substring(0, line.IndexOf('=')).Trim().Equals(key, StringComparison.OrdinalIgnoreCase))
-                    return line.Substring(line.IndexOf('=') + 1).Trim();
-            }
-            return def;
-        }
     }
 
     class Recorder : ServiceBase
@@ -122,11 +114,15 @@ namespace snpr
 
         protected override void OnStart(string[] args)
         {
-            active = Program.ReadIni(ini, "GENERAL", "START3", "1") == "1";
-            listener = new TcpListener(IPAddress.Loopback, int.Parse(Program.ReadIni(ini, "WCF", "PORT", (9100 + id).ToString())));
-            listener.Start();
+            IniReader cfg = new IniReader(ini);
+            active = cfg.ReadInteger("GENERAL", "START3", 1) == 1;
+            bool eventService = cfg.ReadBoolean("WCF", "ENABLED", true);
+            listener = new TcpListener(IPAddress.Loopback, cfg.ReadInteger("WCF", "PORT", 9100 + id));
+            if (eventService)
+                listener.Start();
             running = true;
-            Begin(AcceptLoop);
+            if (eventService)
+                Begin(AcceptLoop);
             Begin(PipeLoop);
             Begin(HeartbeatLoop);
             Begin(SoundLoop);

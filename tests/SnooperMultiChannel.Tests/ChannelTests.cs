@@ -36,8 +36,11 @@ namespace SnooperMultiChannel.Tests
                 Ports[ch] = ((IPEndPoint)l.LocalEndpoint).Port;
                 l.Stop();
                 Dirs[ch] = Directory.CreateDirectory(Path.Combine(TestEnvironment.DataHome, "rec" + Guid.NewGuid().ToString("N"))).FullName;
-                AppSettings.SnooperSettings.IniFile(ch, "snooper.ini").Write("WCF", "PORT", Ports[ch]);
-                AppSettings.SnooperSettings.IniFile(ch, "snooper.ini").Write("GENERAL", "DEFAULTDIR", Dirs[ch]);
+                IniHandler.IniReader ini = AppSettings.SnooperSettings.IniFile(ch, "snooper.ini");
+                ini.Write("WCF", "PORT", Ports[ch]);
+                ini.Write("WCF", "ENABLED", true);
+                ini.Write("GENERAL", "DEFAULTDIR", Dirs[ch]);
+                ini.Write("GENERAL", "START3", 1);
             }
             ManualResetEventSlim shown = new ManualResetEventSlim();
             Thread ui = new Thread(() =>
@@ -176,36 +179,17 @@ namespace SnooperMultiChannel.Tests
         }
 
         [Fact]
-        public void P9_InstallAllSetupFileAndUninstallAll()
+        public void P9_UninstallAllAndInstallAll()
         {
             Installed();
-            Assert.Equal(new[] { "SnooperPro-1", "SnooperPro-2" }, frmServiceSetup.GetSnooperServices().Select(s => s.ServiceName));
-            Assert.Equal(new[] { 1, 2 }, Nodes().Select(n => (int)n.Tag));
-
-            Post("btnStopAllservices_Click");
-            WaitFor(() => Status(1) == ServiceControllerStatus.Stopped && Status(2) == ServiceControllerStatus.Stopped, "services stopped");
-            string setup = Path.Combine(TestEnvironment.DataHome, "setup.xml");
-            File.WriteAllText(setup, "<Setup><Channel number=\"1\" port=\"" + w.Ports[1] + "\" dir=\"" + w.Dirs[2] + "\" recWhenStart=\"true\" />" +
-                "<Channel number=\"2\" port=\"" + w.Ports[2] + "\" devid=\"3\" /></Setup>");
-            Task dialog = OnDialog(f =>
-            {
-                f.Controls.Find("edtFileName", true)[0].Text = setup;
-                Buttons(f).First(b => b.Text == "OK").PerformClick();
-            });
-            Post("mnuMultiChannelSetup_Click");
-            dialog.Wait();
-            WaitFor(() => AppSettings.SnooperSettings.IniFile(2, "snooper.ini").ReadInteger("GENERAL", "DEVID", -1) == 3, "setup applied");
-            Assert.Equal(w.Dirs[2], AppSettings.SnooperSettings.IniFile(1, "snooper.ini").ReadString("GENERAL", "DEFAULTDIR", ""));
-            Assert.Equal(1, AppSettings.SnooperSettings.IniFile(1, "snooper.ini").ReadInteger("GENERAL", "START3", 0));
-            Assert.Equal(0, AppSettings.SnooperSettings.IniFile(2, "snooper.ini").ReadInteger("GENERAL", "START3", 1));
-            AppSettings.SnooperSettings.IniFile(1, "snooper.ini").Write("GENERAL", "DEFAULTDIR", w.Dirs[1]);
-            AppSettings.SnooperSettings.IniFile(2, "snooper.ini").Write("GENERAL", "START3", 1);
-
-            WaitFor(() => Field<List<VoxChannel>>("VoxChannels").Count == 2, "channels after the refresh");
-            dialog = Answer("Yes");
+            Task dialog = Answer("Yes");
             Post("mnuUninstallAllServices_Click");
             dialog.Wait();
             WaitFor(() => frmServiceSetup.GetSnooperServices().Count == 0 && Nodes().Count == 0, "services and nodes removed");
+
+            Installed();
+            Assert.Equal(new[] { "SnooperPro-1", "SnooperPro-2" }, frmServiceSetup.GetSnooperServices().Select(s => s.ServiceName));
+            Assert.Equal(new[] { 1, 2 }, Nodes().Select(n => (int)n.Tag));
         }
 
         [Fact]

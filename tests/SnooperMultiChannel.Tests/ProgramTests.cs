@@ -84,7 +84,6 @@ namespace SnooperMultiChannel.Tests
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                File.AppendAllText("/tmp/c1dbg.txt", "tick " + string.Join(",", Application.OpenForms.Cast<Form>().Select(x => x.GetType().Name + "/" + x.Visible)) + "\n");
                 Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && match(x));
                 if (f == null)
                     return;
@@ -233,20 +232,20 @@ namespace SnooperMultiChannel.Tests
 
                 ListViewItem wav = list.Items.Cast<ListViewItem>().First(i => i.SubItems[2].Text == "a.wav");
                 wav.Selected = true;
-                File.AppendAllText("/tmp/c1dbg.txt", "0\n"); Call(main, "showInFolderToolStripMenuItem_Click");
+                Call(main, "showInFolderToolStripMenuItem_Click");
                 await Until(() => File.Exists(Opened), "explorer.exe handing the folder on");
                 Assert.Equal(dir, File.ReadAllText(Opened).Trim());
 
-                File.AppendAllText("/tmp/c1dbg.txt", "1\n"); Call(main, "editToolStripMenuItem_Click");
+                Call(main, "editToolStripMenuItem_Click");
                 await Until(() => Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "frmViewer"), "the viewer");
                 Form viewer = Application.OpenForms.Cast<Form>().First(f => f.GetType().Name == "frmViewer");
-                File.AppendAllText("/tmp/c1dbg.txt", "2\n"); viewer.Invoke((Action)viewer.Close);
+                viewer.Invoke((Action)viewer.Close);
 
                 ListViewItem flac = list.Items.Cast<ListViewItem>().First(i => i.SubItems[2].Text == "c.flac");
                 list.SelectedItems.Clear();
                 flac.Selected = true;
                 AnswerMessageBox(DialogResult.Yes);
-                File.AppendAllText("/tmp/c1dbg.txt", "3\n"); Call(main, "deleteToolStripMenuItem_Click");
+                Call(main, "deleteToolStripMenuItem_Click");
                 Assert.False(File.Exists(Path.Combine(dir, "c.flac")));
                 Assert.DoesNotContain("c.flac", names());
 
@@ -255,7 +254,7 @@ namespace SnooperMultiChannel.Tests
                 settings.Password = "secret";
                 settings.ViewRecordings = true;
                 settings.EnableSecurity = true;
-                File.AppendAllText("/tmp/c1dbg.txt", "4\n"); Answer(f => f is frmPassword, f => { ((frmPassword)f).edtPassword.Text = "wrong"; f.DialogResult = DialogResult.OK; });
+                Answer(f => f is frmPassword, f => { ((frmPassword)f).edtPassword.Text = "wrong"; f.DialogResult = DialogResult.OK; });
                 Answer(f => f.Text == "Password error", f => f.DialogResult = DialogResult.OK);
                 Field<TabControl>(main, "tabControl1").SelectedIndex = 0;
                 Field<TabControl>(main, "tabControl1").SelectedTab = Field<TabPage>(main, "tabRecordings");
