@@ -27,6 +27,10 @@ namespace SnooperMultiChannel.Tests
         {
             TestEnvironment.WriteLicense(2);
             new AppSettings.Settings().ShowQuickSetup = false;
+            // A log pane tall enough for the start-up lines: Mono can hang in XIfEvent when the log
+            // box scrolls while frmMain loads on a UI thread that is not the process's main thread.
+            new AppSettings.Settings().WinSizeHeight = 1200;
+            new AppSettings.Settings().SplitterDistanceDebugLog = 200;
             foreach (ServiceController sc in ServiceController.GetServices())
                 ServiceController.Uninstall(sc.ServiceName);
             for (int ch = 1; ch <= 2; ch++)

@@ -64,7 +64,7 @@ namespace SnooperMultiChannel.Tests
                 };
                 main.Show();
             });
-            Assert.True(closed.Wait(120000), "main window closed");
+            Assert.True(closed.Wait(60000), "main window closed; open: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + " " + f.Text)));
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
         }
@@ -84,7 +84,9 @@ namespace SnooperMultiChannel.Tests
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && match(x));
+                Form f;
+                try { f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && match(x)); }
+                catch (InvalidOperationException ex) { File.AppendAllText("/tmp/c1dbg.txt", ex + "\n"); return; } // another thread's form came or went
                 if (f == null)
                     return;
                 timer.Stop();
