@@ -14,7 +14,7 @@ using Xunit;
 namespace SnooperMultiChannel.Tests
 {
     /// <summary>
-    /// The main window, licensed for two channels, on a UI thread of its own. The channels' recorder
+    /// The main window, licensed for two channels, on the tests' UI thread. The channels' recorder
     /// services (stubs/snpr) are installed and started through the window's own handlers.
     /// </summary>
     public class ChannelWindow : IDisposable
@@ -27,10 +27,6 @@ namespace SnooperMultiChannel.Tests
         {
             TestEnvironment.WriteLicense(2);
             new AppSettings.Settings().ShowQuickSetup = false;
-            // A log pane tall enough for the start-up lines: Mono can hang in XIfEvent when the log
-            // box scrolls while frmMain loads on a UI thread that is not the process's main thread.
-            new AppSettings.Settings().WinSizeHeight = 1200;
-            new AppSettings.Settings().SplitterDistanceDebugLog = 200;
             foreach (ServiceController sc in ServiceController.GetServices())
                 ServiceController.Uninstall(sc.ServiceName);
             for (int ch = 1; ch <= 2; ch++)
@@ -47,15 +43,12 @@ namespace SnooperMultiChannel.Tests
                 ini.Write("GENERAL", "START3", 1);
             }
             ManualResetEventSlim shown = new ManualResetEventSlim();
-            Thread ui = new Thread(() =>
+            UiThread.Invoke(() =>
             {
                 Form = new frmMain();
                 Form.Shown += (s, e) => shown.Set();
-                Application.Run(Form);
+                Form.Show();
             });
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.IsBackground = true;
-            ui.Start();
             Assert.True(shown.Wait(60000), "main window shown");
         }
 

@@ -86,7 +86,7 @@ namespace SnooperMultiChannel.Tests
             {
                 Form f;
                 try { f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && match(x)); }
-                catch (InvalidOperationException ex) { File.AppendAllText("/tmp/c1dbg.txt", ex + "\n"); return; } // another thread's form came or went
+                catch (InvalidOperationException) { return; } // another thread's form came or went
                 if (f == null)
                     return;
                 timer.Stop();

@@ -3,6 +3,7 @@
 // named ControlName on the open form named FormName, keeping at most MaxLines lines and scrolling
 // to the end when AutoScroll is set. Events logged while that form is not open are dropped.
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using NLog.Targets;
 
@@ -19,38 +20,27 @@ namespace NLog.Windows.Forms
         protected override void Write(LogEventInfo logEvent)
         {
             string text = Layout.Render(logEvent);
-            RichTextBox box = FindControl();
-            if (box == null)
-                return;
             try
             {
-                if (box.InvokeRequired)
-                    box.BeginInvoke((MethodInvoker)(() => Append(box, text)));
+                Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Name == FormName);
+                // The box is reached only on its form's thread, so it is never made on another.
+                if (form == null || !form.IsHandleCreated)
+                    return;
+                if (form.InvokeRequired)
+                    form.BeginInvoke((MethodInvoker)(() => Append(form, text)));
                 else
-                    Append(box, text);
+                    Append(form, text);
             }
             catch (InvalidOperationException)
             {
-                // The form is closing or its window is not made yet.
+                // The list of open forms changed meanwhile, or the form is closing.
             }
         }
 
-        RichTextBox FindControl()
+        void Append(Form form, string text)
         {
-            foreach (Form form in Application.OpenForms)
-            {
-                if (form.Name == FormName)
-                {
-                    Control[] found = form.Controls.Find(ControlName, true);
-                    return found.Length > 0 ? found[0] as RichTextBox : null;
-                }
-            }
-            return null;
-        }
-
-        void Append(RichTextBox box, string text)
-        {
-            if (box.IsDisposed)
+            RichTextBox box = form.Controls.Find(ControlName, true).FirstOrDefault() as RichTextBox;
+            if (box == null || box.IsDisposed)
                 return;
             box.AppendText(text + Environment.NewLine);
             if (MaxLines > 0 && box.Lines.Length > MaxLines + 1)
