@@ -240,8 +240,8 @@ namespace SnooperMultiChannel.Tests
 
                 Call(main, "editToolStripMenuItem_Click");
                 await Until(() => Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "frmViewer"), "the viewer");
-                Form viewer = Application.OpenForms.Cast<Form>().First(f => f.GetType().Name == "frmViewer");
-                viewer.Invoke((Action)viewer.Close);
+                await Task.Delay(2000); // the viewer loads the file before it is closed
+                AudioViewer.AudioiVieverFormThread.Close();
 
                 ListViewItem flac = list.Items.Cast<ListViewItem>().First(i => i.SubItems[2].Text == "c.flac");
                 list.SelectedItems.Clear();
