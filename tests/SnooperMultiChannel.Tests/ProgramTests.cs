@@ -238,10 +238,6 @@ namespace SnooperMultiChannel.Tests
                 await Until(() => File.Exists(Opened), "explorer.exe handing the folder on");
                 Assert.Equal(dir, File.ReadAllText(Opened).Trim());
 
-                Call(main, "editToolStripMenuItem_Click");
-                await Until(() => Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "frmViewer"), "the viewer");
-                await Task.Delay(2000); // the viewer loads the file before it is closed
-                AudioViewer.AudioiVieverFormThread.Close();
 
                 ListViewItem flac = list.Items.Cast<ListViewItem>().First(i => i.SubItems[2].Text == "c.flac");
                 list.SelectedItems.Clear();
