@@ -26,7 +26,9 @@ namespace SnooperMultiChannel.Tests
         public ChannelWindow()
         {
             TestEnvironment.WriteLicense(2);
-            new AppSettings.Settings().ShowQuickSetup = false;
+            AppSettings.Settings settings = new AppSettings.Settings();
+            settings.ShowQuickSetup = false;
+            settings.EnableSecurity = false;
             foreach (ServiceController sc in ServiceController.GetServices())
                 ServiceController.Uninstall(sc.ServiceName);
             for (int ch = 1; ch <= 2; ch++)
