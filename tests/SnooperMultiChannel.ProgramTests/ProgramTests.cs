@@ -238,6 +238,10 @@ namespace SnooperMultiChannel.Tests
                 await Until(() => File.Exists(Opened), "explorer.exe handing the folder on");
                 Assert.Equal(dir, File.ReadAllText(Opened).Trim());
 
+                Call(main, "editToolStripMenuItem_Click");
+                await Until(() => Application.OpenForms.Cast<Form>().ToArray().Any(f => f.Text == "Sound Editor - " + Path.Combine(dir, "a.wav")), "the file in the viewer");
+                AudioViewer.AudioiVieverFormThread.Close();
+                await Until(() => !AudioViewer.AudioiVieverFormThread.IsVisible, "the viewer closed");
 
                 ListViewItem flac = list.Items.Cast<ListViewItem>().First(i => i.SubItems[2].Text == "c.flac");
                 list.SelectedItems.Clear();

@@ -1,5 +1,7 @@
 // Stand-in for the host's Maintenance library (not available): CustomFormBaseClass<T> keeps one
-// form of type T on a UI thread of its own, as AudioiVieverFormInstance uses it.
+// form of type T, as AudioiVieverFormInstance uses it: on the thread of a calling host window, or else
+// on a UI thread of its own.
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -30,19 +32,28 @@ namespace Maintenance
         {
             lock (locker)
             {
-                if (uiThread == null)
+                // A caller whose thread shows a window (a host form) gets the form on that thread:
+                // Mono's X11 driver hangs when two threads run message loops side by side.
+                if (uiThread == null && !Application.OpenForms.Cast<Form>().Any(f => !f.InvokeRequired))
                     StartUiThread();
                 if (form == null || form.IsDisposed || !visible)
                 {
                     var shown = new ManualResetEvent(false);
-                    uiThread.Invoke(new MethodInvoker(() =>
+                    MethodInvoker create = () =>
                     {
                         form = new T();
                         form.Shown += (s, e) => { visible = true; shown.Set(); };
                         form.FormClosed += (s, e) => visible = false;
                         form.Show();
-                    }));
-                    shown.WaitOne();
+                        visible = true;
+                    };
+                    if (uiThread == null)
+                        create();
+                    else
+                    {
+                        uiThread.Invoke(create);
+                        shown.WaitOne();
+                    }
                 }
                 T f = form;
                 f.Invoke(new MethodInvoker(() =>
