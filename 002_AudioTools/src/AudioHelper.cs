@@ -451,14 +451,14 @@ namespace AudioTools
         }
 
         /// <summary>
-        /// Removes durationMs worth of samples from the end. At 44100 Hz, 500 ms drops 22050
-        /// values. If that is more than the data holds, the result is empty.
+        /// Removes durationMs worth of frames from the end. At 44100 Hz stereo, 500 ms drops 22050
+        /// frames (44100 values). If that is more than the data holds, the result is empty.
         /// </summary>
         public void TrimEnd(double durationMs)
         {
-            // calculate number of samples to remove
+            // calculate number of values to remove: whole frames of Channels values each
             int sampleRate = GetSampleRate();
-            int sampleCount = (int)Math.Round(sampleRate * (durationMs / 1000.0));
+            int sampleCount = (int)Math.Round(sampleRate * (durationMs / 1000.0)) * Channels;
 
             var limit = PcmData.Length - sampleCount;
             PcmData = PcmData.Where((element, i) => i < limit).ToArray();
@@ -471,8 +471,9 @@ namespace AudioTools
         public void TrimSilence(int noiseLevel, double durationMs, double shortenTo = 0)
         {
             int sampleRate = GetSampleRate();
+            // sampleCount is in frames, shortenToSampleCount in values (whole frames)
             int sampleCount = (int)Math.Round(sampleRate * (durationMs / 1000.0));
-            int shortenToSampleCount = (int)Math.Round(sampleRate * (shortenTo / 1000.0));
+            int shortenToSampleCount = (int)Math.Round(sampleRate * (shortenTo / 1000.0)) * Channels;
 
             // Each pass cuts the first long enough quiet run, then rescans from the start until no
             // run qualifies.
@@ -481,12 +482,16 @@ namespace AudioTools
             {
                 int countLow = 0;
                 int startvalue = -1;
-                int stopvalue = -1;
+                // A quiet run that reaches the end of the data stops at its last value.
+                int stopvalue = PcmData.Length - 1;
                 runAgain = false;
 
-                for (int x = 0; x < PcmData.Length; x++)
+                // Scans whole frames: a frame is quiet when all its channels are.
+                for (int x = 0; x < PcmData.Length; x += Channels)
                 {
-                    short value = (short)Math.Abs(PcmData[x]);
+                    short value = 0;
+                    for (int c = x; c < x + Channels && c < PcmData.Length; c++)
+                        value = Math.Max(value, (short)Math.Abs(PcmData[c]));
 
                     // A zero sample gives Log10(0) = -infinity, so exact silence always counts as
                     // quiet.
@@ -511,8 +516,8 @@ namespace AudioTools
 
                 if (countLow >= sampleCount)
                 {
-                    // Keeps the last shortenToSampleCount quiet samples before the loud one. At
-                    // 8000 Hz, shortenTo 100 keeps 800.
+                    // Keeps the last shortenToSampleCount quiet values before the loud frame. At
+                    // 8000 Hz mono, shortenTo 100 keeps 800.
                     PcmData = PcmData.Where((element, i) => i < startvalue || i > (stopvalue - shortenToSampleCount)).ToArray();
                     runAgain = true;
                 }

@@ -153,6 +153,30 @@ namespace AudioTools.Tests
         }
 
         [Fact]
+        public async System.Threading.Tasks.Task T4_TrimCountsStereoFramesAndCutsAQuietEnding()
+        {
+            // 44.1 kHz stereo, tone in the left channel only: 0.5 s tone, 1 s silence, 0.5 s tone,
+            // 1 s silence up to the end
+            var source = MakeTone(44100, 2, 3.0, 0.5, 1.5);
+            for (int i = 0; i < source.Length; i++)
+                if (i % 2 == 1 || i >= 2 * 88200)
+                    source[i] = 0;
+            string wav = Path.Combine(f.Dir, "left.wav");
+            AudioHelper.SaveToWav(wav, new WavAudioInfo { Channels = 2, Samplerate = 44100 }, source);
+
+            var audio = new AudioHelper(wav);
+            var trim = System.Threading.Tasks.Task.Run(() => audio.TrimSilence(-40, 500, 100));
+            Assert.Same(trim, await System.Threading.Tasks.Task.WhenAny(trim, System.Threading.Tasks.Task.Delay(60000)));
+            // each silent second is cut down to 0.1 s (4410 frames)
+            Assert.InRange(source.Length - audio.PcmData.Length, 2 * 2 * (44100 - 4410), 2 * 2 * (44100 - 4410 + 4));
+            int trimmed = audio.PcmData.Length;
+            audio.TrimEnd(100);
+            Assert.Equal(2 * 4410, trimmed - audio.PcmData.Length);
+            Assert.True(audio.PcmData.Where((v, i) => i % 2 == 1).All(v => v == 0), "the tone moved to the right channel");
+            Assert.True(audio.PcmData.Where((v, i) => i % 2 == 0).Max() > 11000);
+        }
+
+        [Fact]
         public void T5_WriteAndConvert()
         {
             string wav = Path.Combine(f.Dir, "t5.wav"), mp3a = Path.Combine(f.Dir, "t5a.mp3"), mp3b = Path.Combine(f.Dir, "t5b.mp3"), mp3c = Path.Combine(f.Dir, "t5c.mp3");
