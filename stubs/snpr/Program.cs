@@ -6,13 +6,17 @@
 //                               "enable", "disable", "setlevel <dB>"; the event service on the
 //                               channel's [WCF] PORT (loopback; off when [WCF] ENABLED is false)
 //                               speaks the protocol written in
-//                               stubs/HostStubs/SnooperWcfClient/SnooperChannel.cs
+//                               stubs/HostStubs/SnooperWcfClient/SnooperChannel.cs; it reports
+//                               license_check 1 while the program's licence file (licenses folder
+//                               under the config directory) is there and its ValidTo is today or
+//                               later, else 0, to each client that subscribes and every 30 s
 //   snpr.exe -id=N              shows channel N's snooper.ini in a small window
 // Channel N's snooper.ini is LocalApplicationData/Snooper Multi Channel/config-N/snooper.ini.
 // The sound is generated: bursts of a tone (3 s of each 10 s, offset by channel) over low noise,
 // 8000 Hz mono.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IO.Pipes;
 using System.Linq;
@@ -23,6 +27,7 @@ using System.ServiceProcess;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using IniHandler;
 
 namespace snpr
@@ -125,6 +130,7 @@ namespace snpr
                 Begin(AcceptLoop);
             Begin(PipeLoop);
             Begin(HeartbeatLoop);
+            Begin(LicenseLoop);
             Begin(SoundLoop);
         }
 
@@ -169,7 +175,13 @@ namespace snpr
                     if (f[0] == "subscribe" || f[0] == "unsubscribe")
                     {
                         bool on = f[0] == "subscribe";
-                        if (arg == "event_info" || arg == "all") s.Events = on;
+                        if (arg == "event_info" || arg == "all")
+                        {
+                            s.Events = on;
+                            if (on)
+                                lock (sessions)
+                                    s.Writer.WriteLine("event\tlicense_check\t" + LicenseCheck());
+                        }
                         if (arg == "pcm_data" || arg == "all") s.Pcm = on;
                     }
                     else if (f[0] == "command" && (arg == "pcm on" || arg == "pcm off"))
@@ -241,6 +253,29 @@ namespace snpr
                 lock (this)
                     SendEvent("heartbeat", active ? 1 : 0, 0, 0, SampleRate, triggerLevel);
                 Thread.Sleep(1000);
+            }
+        }
+
+        void LicenseLoop()
+        {
+            while (running)
+            {
+                SendEvent("license_check", LicenseCheck());
+                Thread.Sleep(30000);
+            }
+        }
+
+        static int LicenseCheck()
+        {
+            string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Snooper Multi Channel", "licenses", "{1B452CEE-8C48-4C80-8F38-0121D6251645}.xml");
+            DateTime validTo;
+            try
+            {
+                return DateTime.TryParse(XElement.Load(file).Element("ValidTo").Value, CultureInfo.InvariantCulture, DateTimeStyles.None, out validTo) && validTo.Date >= DateTime.Today ? 1 : 0;
+            }
+            catch (Exception)
+            {
+                return 0;
             }
         }
 

@@ -264,10 +264,9 @@ namespace SnooperMultiChannel.Tests
         {
             Live();
             // Channel 2 is pointed at an event service of the test's own, which answers the
-            // subscription with one heartbeat and sends no sound data, then a failing licence check.
+            // subscription with one heartbeat and sends no sound data.
             TcpListener own = new TcpListener(IPAddress.Loopback, 0);
             own.Start();
-            List<StreamWriter> sessions = new List<StreamWriter>();
             own.BeginAcceptTcpClient(Accept, null);
             void Accept(IAsyncResult r)
             {
@@ -277,8 +276,6 @@ namespace SnooperMultiChannel.Tests
                     own.BeginAcceptTcpClient(Accept, null);
                     StreamWriter s = new StreamWriter(c.GetStream()) { AutoFlush = true, NewLine = "\n" };
                     s.WriteLine("session\ttest");
-                    lock (sessions)
-                        sessions.Add(s);
                     StreamReader reader = new StreamReader(c.GetStream());
                     for (string line; (line = reader.ReadLine()) != null;)
                         if (line == "subscribe\tevent_info")
@@ -295,18 +292,30 @@ namespace SnooperMultiChannel.Tests
                 WaitFor(() => !IsActive(2), "channel 2 offline", 25);
                 Assert.True(IsActive(1));
                 Assert.Equal("Channel 2 offline ", Ui(() => Field<NotifyIcon>("notifyIcon1").BalloonTipText));
-
-                lock (sessions)
-                    sessions.ForEach(s => { try { s.WriteLine("event\tlicense_check\t0"); } catch (IOException) { } });
-                WaitFor(() => Status(2) == ServiceControllerStatus.Stopped, "channel 2 service stopped");
-                Assert.Equal("License has expired!", Ui(() => Field<ToolStripStatusLabel>("lblStatus").Text));
-                Assert.Equal(ServiceControllerStatus.Running, Status(1));
             }
             finally
             {
                 own.Stop();
                 AppSettings.SnooperSettings.IniFile(2, "snooper.ini").Write("WCF", "PORT", w.Ports[2]);
                 Post("btnRefresh_Click");
+            }
+
+            // With a licence whose ValidTo is past, the recorder reports it when the program
+            // subscribes, and the program stops the channel it has just started.
+            WaitFor(() => Field<List<VoxChannel>>("VoxChannels").Count == 2 && IsActive(1) && IsActive(2), "both channels back after the refresh");
+            Post("btnStopAllservices_Click");
+            WaitFor(() => Status(1) == ServiceControllerStatus.Stopped && Status(2) == ServiceControllerStatus.Stopped, "all stopped");
+            TestEnvironment.WriteLicense(2, "2000-01-01");
+            try
+            {
+                Select(2);
+                Post("btnStart1_Click");
+                WaitFor(() => Ui(() => Field<ToolStripStatusLabel>("lblStatus").Text) == "License has expired!", "licence expiry shown");
+                WaitFor(() => Status(2) == ServiceControllerStatus.Stopped, "channel 2 service stopped");
+            }
+            finally
+            {
+                TestEnvironment.WriteLicense(2);
             }
         }
 
@@ -363,10 +372,13 @@ namespace SnooperMultiChannel.Tests
                 try
                 {
                     string[] args = File.ReadAllText(Path.Combine(dir, "cmdline")).Split('\0');
-                    if (parts.All(p => args.Any(a => a.EndsWith(p))) && !args.Contains("-service"))
+                    // only a process of this test run: its environment carries the test's XDG_DATA_HOME
+                    if (parts.All(p => args.Any(a => a.EndsWith(p))) && !args.Contains("-service") &&
+                        File.ReadAllText(Path.Combine(dir, "environ")).Split('\0').Contains("XDG_DATA_HOME=" + TestEnvironment.DataHome))
                         return pid;
                 }
                 catch (IOException) { }
+                catch (UnauthorizedAccessException) { }
             }
             return 0;
         }

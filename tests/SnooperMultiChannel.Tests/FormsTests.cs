@@ -98,6 +98,8 @@ namespace SnooperMultiChannel.Tests
                 DataGridView grid = f.Controls.OfType<DataGridView>().First();
                 grid.Rows[1].Cells[1].Value = "Back door";
                 grid.Rows[1].Cells[2].Value = "Yard";
+                // sorted by name, "Back door" (channel 2) is the first row
+                grid.Sort(grid.Columns[1], System.ComponentModel.ListSortDirection.Ascending);
                 ClickOK(f);
             });
             Invoke(main, "channelNamesToolStripMenuItem_Click");

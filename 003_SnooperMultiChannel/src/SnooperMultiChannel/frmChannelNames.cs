@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using AppSettings;
 
@@ -12,6 +13,7 @@ namespace SnooperMultiChannel
     partial class frmChannelNames : Form
     {
         private string fileName = Path.Combine(Settings.MultiChannelConfigurationDirectory, "channelnames.xml");
+        private ChannelDescription descr = new ChannelDescription();
 
         public frmChannelNames()
         {
@@ -20,7 +22,7 @@ namespace SnooperMultiChannel
 
         private void frmChannelNames_Load(object sender, EventArgs e)
         {
-            ChannelDescription descr = new ChannelDescription(fileName);
+            descr = new ChannelDescription(fileName);
             int count = Math.Max(SnooperSettings.GetLicenseChannelCountLimit(), descr.Channels.Count);
             for (int i = 1; i <= count; i++)
             {
@@ -32,10 +34,12 @@ namespace SnooperMultiChannel
         private void btnOK_Click(object sender, EventArgs e)
         {
             dgvChannels.EndEdit();
-            ChannelDescription descr = new ChannelDescription();
-            foreach (DataGridViewRow row in dgvChannels.Rows)
+            // Rows are saved in channel order, whatever order the grid shows. Without rows (the load
+            // failed, e.g. without a licence) the names read from the file are written back as they were.
+            var rows = dgvChannels.Rows.Cast<DataGridViewRow>().OrderBy(row => Convert.ToInt32(row.Cells[0].Value)).ToList();
+            if (rows.Count > 0)
             {
-                descr.Channels.Add(new ChannelItem() { DisplayName = Convert.ToString(row.Cells[1].Value), Description = Convert.ToString(row.Cells[2].Value) });
+                descr.Channels = rows.Select(row => new ChannelItem() { DisplayName = Convert.ToString(row.Cells[1].Value), Description = Convert.ToString(row.Cells[2].Value) }).ToList();
             }
             descr.Serialize(fileName);
             DialogResult = DialogResult.OK;

@@ -1607,7 +1607,7 @@ namespace SnooperMultiChannel
 
                         this.BeginInvoke((MethodInvoker)delegate ()
                         {
-                            SetInfoDisplay(chNo, ret, Tools.BytesToString(filesize), dt.ToString("yyyy-MM-dd HH:mm:ss"));
+                            SetInfoDisplay(chNo, ret, Tools.BytesToString(filesize), dt == DateTime.MinValue ? "" : dt.ToString("yyyy-MM-dd HH:mm:ss"));
                         });
                         // A short pause between channels spaces out the directory scans.
                         Thread.Sleep(10);

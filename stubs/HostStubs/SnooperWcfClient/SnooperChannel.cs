@@ -9,7 +9,8 @@
 //   service -> client (event_info):  event<TAB><type>[<TAB><info>...]
 //                                    heartbeat: active(1/0), recording mode, sound channels,
 //                                    sample rate, trigger level dB; enable; disable; recstart;
-//                                    recstop; license_check: 1/0
+//                                    recstop; license_check: 1 (licence valid) / 0, sent on
+//                                    subscribe and then at least once a minute
 //   service -> client (pcm_data):    pcm<TAB><rms dB -96..0>[<TAB><samples: base64 of 16-bit
 //                                    little-endian PCM>]   (samples only after "pcm on")
 using System;
