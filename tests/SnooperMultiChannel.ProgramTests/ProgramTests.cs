@@ -213,7 +213,8 @@ namespace SnooperMultiChannel.Tests
                 filter.Text = "Channel 1";
                 Call(main, "btnSearchFiles_Click");
                 await Until(() => list.Items.Count == 4, "four files of today");
-                await Until(() => list.Items.Cast<ListViewItem>().All(i => i.SubItems[4].Text != "calculating"), "durations");
+                // d.txt starts empty rather than "calculating"; every file gets a duration in turn
+                await Until(() => list.Items.Cast<ListViewItem>().All(i => i.SubItems[4].Text.Contains(":")), "durations");
                 foreach (ListViewItem item in list.Items)
                     Assert.Equal(item.SubItems[2].Text == "d.txt" ? "00:00:00" : "00:00:02", item.SubItems[4].Text);
                 Assert.Equal(System.Drawing.Color.Gray, list.Items.Cast<ListViewItem>().Single(i => i.SubItems[2].Text == "d.txt").ForeColor);

@@ -304,7 +304,7 @@ namespace SnooperMultiChannel.Tests
             // subscribes, and the program stops the channel it has just started.
             WaitFor(() => Field<List<VoxChannel>>("VoxChannels").Count == 2 && IsActive(1) && IsActive(2), "both channels back after the refresh");
             Post("btnStopAllservices_Click");
-            WaitFor(() => Status(1) == ServiceControllerStatus.Stopped && Status(2) == ServiceControllerStatus.Stopped, "all stopped");
+            WaitFor(() => Status(1) == ServiceControllerStatus.Stopped && Status(2) == ServiceControllerStatus.Stopped && Display(1) == null && Display(2) == null, "all stopped");
             TestEnvironment.WriteLicense(2, "2000-01-01");
             try
             {
