@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using AudioTools;
 using NAudio.Wave;
 using Xunit;
@@ -153,7 +154,7 @@ namespace AudioTools.Tests
         }
 
         [Fact]
-        public async System.Threading.Tasks.Task T4_TrimCountsStereoFramesAndCutsAQuietEnding()
+        public async Task T4_TrimCountsStereoFramesAndCutsAQuietEnding()
         {
             // 44.1 kHz stereo, tone in the left channel only: 0.5 s tone, 1 s silence, 0.5 s tone,
             // 1 s silence up to the end
@@ -165,8 +166,8 @@ namespace AudioTools.Tests
             AudioHelper.SaveToWav(wav, new WavAudioInfo { Channels = 2, Samplerate = 44100 }, source);
 
             var audio = new AudioHelper(wav);
-            var trim = System.Threading.Tasks.Task.Run(() => audio.TrimSilence(-40, 500, 100));
-            Assert.Same(trim, await System.Threading.Tasks.Task.WhenAny(trim, System.Threading.Tasks.Task.Delay(60000)));
+            var trim = Task.Run(() => audio.TrimSilence(-40, 500, 100));
+            Assert.Same(trim, await Task.WhenAny(trim, Task.Delay(60000)));
             // each silent second is cut down to 0.1 s (4410 frames)
             Assert.InRange(source.Length - audio.PcmData.Length, 2 * 2 * (44100 - 4410), 2 * 2 * (44100 - 4410 + 4));
             int trimmed = audio.PcmData.Length;
