@@ -18,8 +18,8 @@ namespace AudioViewer {
       /// <param name="data">Input data</param>
       /// <returns></returns>
       public static List<MinMxPoint> DecimatePeak(int dec, int start, int stop, short[] data) {
-         // Blocks hold dec+1 samples, because the post-increment test first passes when
-         // decimateCount equals dec. With dec=2, samples 0-2 make the first point.
+         // Blocks hold dec samples: the pre-increment test first passes on the block's last
+         // sample. With dec=2, samples 0-1 make the first point.
          List<MinMxPoint> returnData = new List<MinMxPoint>();
          double max = Double.MinValue;
          double min = Double.MaxValue;
@@ -32,7 +32,7 @@ namespace AudioViewer {
             if(val < min)
                min = val;
             // A trailing partial block is dropped, and an empty range returns an empty list.
-            if(decimateCount++ >= dec) {
+            if(++decimateCount >= dec) {
                returnData.Add(new MinMxPoint() { Min = min, Max = max });
                decimateCount = 0;
                max = Double.MinValue;
@@ -58,9 +58,9 @@ namespace AudioViewer {
          for(int count = start; count < stop; count++) {
             double val = (double)data[count] / 32768.0;
             square += val * val;
-            if(decimateCount++ >= dec) {
+            if(++decimateCount >= dec) {
                // decimateCount has already been incremented here, so it equals the number of
-               // samples summed, dec+1.
+               // samples summed, dec.
                square = Math.Sqrt(square / (double)decimateCount);
                // Min holds the positive RMS and Max its negative, mirroring the envelope about
                // zero.
@@ -80,8 +80,8 @@ namespace AudioViewer {
       /// <param name="stop"></param>
       /// <returns></returns>
       public static double[] GetRangeToDouble(short[] data, int start, int stop) {
-         // The array has one more slot than the samples copied, so the last element stays 0.
-         double[] returnData = new double[stop - start + 1];
+         // One slot per sample copied, start included and stop excluded.
+         double[] returnData = new double[stop - start];
          int returnDataIndex = 0;
          for(int count = start; count < stop; count++) {
             returnData[returnDataIndex++] = (double)data[count] / 32768.0;
@@ -106,8 +106,8 @@ namespace AudioViewer {
 
       // Return a short array in the range. Start is included, stop excluded
       public static short[] GetRangeToShort(short[] data, int start, int stop) {
-         // Length is stop-start+1, so the final element stays 0.
-         short[] returnData = new short[stop - start + 1];
+         // Length is stop-start, one element per sample copied.
+         short[] returnData = new short[stop - start];
          int returnDataIndex = 0;
          for(int count = start; count < stop; count++) {
             returnData[returnDataIndex++] = data[count];

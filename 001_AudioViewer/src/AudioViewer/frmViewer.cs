@@ -337,8 +337,9 @@ namespace AudioViewer
                 {
                     if (breakProcess) return;
                     
-                    // One time per index from start to stop inclusive, spaced by timePerSample.
-                    var time = Enumerable.Range(visibleSampleStart, visibleSampleStop - visibleSampleStart + 1).Select(x => x * timePerSample).ToArray();
+                    // One time per index from start up to but not including stop, spaced by
+                    // timePerSample, one for each value GetRangeToDouble returns.
+                    var time = Enumerable.Range(visibleSampleStart, visibleSampleStop - visibleSampleStart).Select(x => x * timePerSample).ToArray();
                     var sample = pcmData.GetRangeToDouble(visibleSampleStart, visibleSampleStop);
 
                     // Below 80 ms of view, each sample also gets a dot so single values stand out.
@@ -417,11 +418,15 @@ namespace AudioViewer
                 zedGraphControl1.AxisChange();
                 zedGraphControl1.Invalidate();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "Sound editor error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
-
-            tsStatusbar.Text = "Ready";
+            finally
+            {
+                // Also reached by the early returns above.
+                tsStatusbar.Text = "Ready";
+            }
         }
 
         private void SetAllTimeInfo()
@@ -642,17 +647,17 @@ namespace AudioViewer
             // control's own wheel zoom, so the two never both respond.
             if (controlKey)
             {
-                // One wheel notch is 120. One notch up gives factor 0.5, which halves the range;
-                // one notch down gives 2. Deltas smaller than 120 round to 0 and do nothing.
+                // One wheel notch is 120. Each notch up halves the range (0.25 for two); each notch
+                // down doubles it. Deltas smaller than 120 round to 0 and do nothing.
                 int zoom = (int)(e.Delta / 120);
 
                 // positive values: zooming in (holding ctrl down)
                 if (zoom > 0)
-                    ZoomYGraph(0.5 * zoom);
+                    ZoomYGraph(Math.Pow(0.5, zoom));
 
                 // negative values: zooming out (holding ctrl down)
                 if (zoom < 0)
-                    ZoomYGraph(2 * Math.Abs(zoom));
+                    ZoomYGraph(Math.Pow(2, Math.Abs(zoom)));
             }
         }
 

@@ -121,9 +121,10 @@ namespace DataStore
         {
             using (Stream fStream = GetWriteStream())
             {
-                // Rewinds the source so the whole stream is copied whatever its position. The
-                // source must therefore be seekable.
-                stream.Position = 0;
+                // Rewinds a seekable source so the whole stream is copied whatever its position; a
+                // network stream is copied from where it stands.
+                if (stream.CanSeek)
+                    stream.Position = 0;
                 stream.CopyTo(fStream);
                 fStream.Flush();
             }
@@ -207,6 +208,9 @@ namespace DataStore
         public void Dispose()
         {
             Dispose(true);
+            // The file is gone, so the finalizer must not delete another instance's file of the
+            // same name later.
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>

@@ -123,6 +123,8 @@ namespace DataStore
                 else
                 {
                     T[] data = { value};                  
+                    // Pending edits in the window go first, or the reset below would lose them.
+                    FlushCache();
                     storage.WriteToStorage(data, index);
                     // Drops the window so the next read does not return the value it held before
                     // this write.
@@ -135,6 +137,8 @@ namespace DataStore
         {
             lock(locker)
             {
+                // Pending edits in the window are written first, so the reset below loses none.
+                FlushCache();
                 storage.WriteToStorage(data, pos);
                 // After a direct write the window no longer matches storage, so the next access
                 // reloads it.
@@ -147,7 +151,7 @@ namespace DataStore
             lock (locker)
             {
                 // Served from the window only when both ends lie inside it; otherwise read
-                // straight from storage.
+                // straight from storage, once the window's pending edits are written there.
                 if (IsInCache(pos) && IsInCache(pos + length))
                 {
                     T[] data = new T[length];
@@ -155,6 +159,7 @@ namespace DataStore
                     return data;
                 }
 
+                FlushCache();
                 return storage.ReadFromStorage(pos, length);
             }
         }

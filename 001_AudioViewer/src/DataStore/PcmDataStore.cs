@@ -33,6 +33,8 @@ namespace DataStore
         public void Trim(int start, int stop, Stream toStream)
         {
             int chunkSize = 64 * 1024;
+            // Edits still in the cache are written first, since the copy reads storage directly.
+            FlushCache();
             // Positions below are in bytes, two per 16-bit sample. Disposing this stream closes
             // the source.
             using (Stream fromStream = GetWriteStream())
@@ -100,16 +102,16 @@ namespace DataStore
                 if (t < min)
                     min = t;
 
-                // iter is compared before incrementing, so each point covers dec + 1 samples; with
-                // dec 4, samples 0 to 4 make the first point. Trailing samples short of a full
+                // iter is incremented before comparing, so each point covers dec samples; with
+                // dec 4, samples 0 to 3 make the first point. Trailing samples short of a full
                 // group produce no point.
-                if (iter++ >= dec)
+                if (++iter >= dec)
                 {
                     // we have reached desired decimation level, now post
                     // process result.
                     sumSqr = Math.Sqrt(sumSqr / iter);
                     // The RMS point stores +rms as Min and -rms as Max, with rms averaged over the
-                    // group's dec + 1 samples.
+                    // group's dec samples.
                     rmsList.Add(new MinMxPoint
                     {
                         Min = sumSqr,
@@ -148,7 +150,8 @@ namespace DataStore
             for (int n = start; n <= stop; n++)
             {
                 short t = this[n];
-                this[n] = (short)Math.Round(t * mul);
+                // Products beyond the short range are clipped rather than wrapped.
+                this[n] = (short)Math.Max(short.MinValue, Math.Min(short.MaxValue, Math.Round(t * mul)));
             }
             // Scaled samples may still sit in the cache. Flushing writes them to storage.
             FlushCache();
@@ -168,7 +171,7 @@ namespace DataStore
 
         public double[] GetRangeToDouble(int start, int stop)
         {
-            double[] returnArray = new double[stop - start + 1];
+            double[] returnArray = new double[stop - start];
 
             int iter = 0;
             // Reads samples from start up to but not including stop.
@@ -191,14 +194,16 @@ namespace DataStore
         public void RemoveRange(int start, int stop, Stream toStream)
         {
             int chunkSize = 64 * 1024;
+            // Edits still in the cache are written first, since the copy reads storage directly.
+            FlushCache();
             using (Stream fromStream = GetWriteStream())
             {
                 byte[] buffer = new byte[chunkSize];
-                // Keeps the first start - 1 samples, so the output holds samples 0 to start - 2,
-                // then resumes at sample stop + 1.
+                // Keeps samples 0 to start - 1, then resumes at sample stop, so start up to but
+                // not including stop are dropped: the range Trim keeps.
                 fromStream.Position = 0;
                 //Copy the bit before the cut into the new file
-                long toread = (start - 1) * 2;
+                long toread = start * 2;
                 while (toread > 0)
                 {
                     int num = 0;
@@ -220,10 +225,10 @@ namespace DataStore
                 }
 
                 //Seek past the cut
-                fromStream.Position = (stop+1)*2;
+                fromStream.Position = stop*2;
                 //Copy the bits after the cut
                 toread = Count * 2 - fromStream.Position;
-                // toread is the number of bytes after the cut; e.g. Count 1000 and stop 499 leave
+                // toread is the number of bytes after the cut; e.g. Count 1000 and stop 500 leave
                 // 1000 bytes.
                 while (toread > 0)
                 {
