@@ -392,9 +392,10 @@ namespace AudioTools
                 AudioBuffer buffer = new AudioBuffer(reader.PCM, (int)reader.Length);
                 reader.Read(buffer, (int)reader.Length);
                 var samples = buffer.Samples;
-                var rv = new short[samples.Length];
                 bool isStereo = reader.PCM.ChannelCount != 1;
                 var length = samples.GetLength(0);
+                // Sized for the one or two channels written below.
+                var rv = new short[length * (isStereo ? 2 : 1)];
                 int x = 0;
                 for (int i = 0; i < length; i++)
                 {
@@ -731,8 +732,9 @@ namespace AudioTools
         /// </summary>
         public static void SaveToMp3(string savetofilename, Mp3AudioInfo audioinfo, short[] pcmdata)
         {
-            // Save as mp3
-            string tempWavName = Path.GetTempFileName() + ".wav";
+            // Save as mp3. The empty file GetTempFileName creates is the WAV's name without ".wav".
+            string tempName = Path.GetTempFileName();
+            string tempWavName = tempName + ".wav";
             if (File.Exists(tempWavName))
             {
                 File.Delete(tempWavName);
@@ -756,6 +758,7 @@ namespace AudioTools
                 {
                     File.Delete(tempWavName);
                 }
+                File.Delete(tempName);
             }
         }
 
@@ -919,7 +922,7 @@ namespace AudioTools
 
 
         /// <summary>
-        /// MP3 playback blocks, polling every 100 ms until the reader reaches its end. Other files
+        /// MP3 playback blocks, polling every 100 ms until the device has stopped playing. Other files
         /// go to SoundPlayer, which plays WAV.
         /// </summary>
         public static void PlayFile(string fileName)
@@ -932,7 +935,8 @@ namespace AudioTools
                     {
                         waveobj.Init(reader);
                         waveobj.Play();
-                        while (reader.Position != reader.Length)
+                        // The device stops once it has played what it queued from the reader.
+                        while (waveobj.PlaybackState == PlaybackState.Playing)
                         {
                             Thread.Sleep(100);
                         }

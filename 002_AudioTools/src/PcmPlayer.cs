@@ -74,6 +74,8 @@ namespace AudioTools
 
 		void waveOut_PlaybackStopped(object sender, StoppedEventArgs e)
 		{
+			// Playback that ran to its end stops the position events as Stop does.
+			timer.Enabled = false;
 			if (OnPlaybackStopped != null)
 				OnPlaybackStopped();
 		}
