@@ -210,7 +210,15 @@ namespace SnooperMultiChannel.Tests
                 Call(main, "btnSearchFiles_Click");
                 await Task.Delay(1500);
                 Assert.Empty(list.Items);
+                // A search that fails, here on a folder path too long to read, leaves the list
+                // updating and sorted again.
+                string deep = Path.Combine(dir, "deep");
+                Process.Start("sh", "-c 'mkdir \"$0\" && cd \"$0\" && for i in $(seq 22); do mkdir $1 && cd $1; done' " + deep + " " + new string('d', 200)).WaitForExit();
                 filter.Text = "Channel 1";
+                Call(main, "btnSearchFiles_Click");
+                await Task.Delay(1500);
+                Assert.NotNull(list.ListViewItemSorter);
+                Process.Start("rm", "-rf " + deep).WaitForExit();
                 Call(main, "btnSearchFiles_Click");
                 await Until(() => list.Items.Count == 4, "four files of today");
                 // d.txt starts empty rather than "calculating"; every file gets a duration in turn

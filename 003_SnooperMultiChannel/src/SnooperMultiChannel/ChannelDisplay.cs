@@ -31,6 +31,7 @@ namespace ChannelDisplayControl
             imageList.Images.Add(SnooperMultiChannel.Properties.Resources.rec_led_off_16x16);
             imageList.Images.Add(SnooperMultiChannel.Properties.Resources.black_4_audio_stop_16);
             toolTip = new ToolTip();
+            Disposed += (s, e) => { toolTip.Dispose(); imageList.Dispose(); };
 
             grpBox = new GroupBox { Dock = DockStyle.Fill, Text = "Channel" };
             pnlActive = new Panel { Location = new Point(10, 22), Size = new Size(14, 14), BackColor = Color.Green, BorderStyle = BorderStyle.FixedSingle };

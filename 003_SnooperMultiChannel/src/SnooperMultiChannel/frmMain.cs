@@ -363,7 +363,9 @@ namespace SnooperMultiChannel
                             WatchDog dog = new WatchDog(new TimeSpan(0, 0, 15));
                             dog.Tag = ch;
                             dog.Bark += Dog_Bark;
-                            WatchDogs.Add(dog);
+                            // Under the lock the PCM handler searches the list with.
+                            lock (locker)
+                                WatchDogs.Add(dog);
 
                             StartWcfChannelThread(ch);
                         }
@@ -412,6 +414,8 @@ namespace SnooperMultiChannel
             // The name is the channel number so RemoveChannelControl can find the control by name.
             chDisplay.Name = channelNo.ToString();
             chDisplay.Tag = channelNo;
+            // The tooltip goes with its display when RemoveChannelControl disposes it.
+            chDisplay.Disposed += (s, e) => toolTip.Dispose();
 
             flowLayoutPanel1.Controls.Add(chDisplay);
 
@@ -444,6 +448,7 @@ namespace SnooperMultiChannel
             if (found.Count() == 1)
             {
                 flowLayoutPanel1.Controls.Remove(found[0]);
+                found[0].Dispose();
                 Invalidate(true);
             }
         }
@@ -646,7 +651,9 @@ namespace SnooperMultiChannel
             });
 
             // Audio goes only to the player opened for this channel. The data array may be null
-            // when no samples are sent.
+            // when no samples are sent. The task keeps the player it was started for, since
+            // StopPlayer may clear the field meanwhile.
+            var player = this.player;
             if (player != null && player.Tag == channelNo && data != null)
             {
                 Task.Run(() =>
@@ -1081,17 +1088,17 @@ namespace SnooperMultiChannel
             logger.Debug("Config button clicked channel " + ch);
 
             Settings settings = new Settings();
-            // Uses list position ch - 1 for channel ch, so this relies on VoxChannels holding
-            // channels 1..n in order.
-            if ((VoxChannels.Count > (ch - 1)) && (VoxChannels[ch - 1].Service.Status == ServiceControllerStatus.Running))
+            // The channel is found by its number, whatever the order of VoxChannels.
+            VoxChannel vch = VoxChannels.Find(s => s.ChannelNumber == ch);
+            if ((vch != null) && (vch.Service.Status == ServiceControllerStatus.Running))
             {
 
                 if (MessageBox.Show("This will stop the service: '" + chDescr.GetChannelDescription(ch).DisplayName + "'.\nContinue?", "Configuration", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.No)
                     return;
 
                 this.Cursor = Cursors.AppStarting;
-                VoxChannels[ch - 1].Service.Stop();
-                VoxChannels[ch - 1].Service.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan(0, 0, 15));
+                vch.Service.Stop();
+                vch.Service.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan(0, 0, 15));
             }
 
             this.Cursor = Cursors.AppStarting;
@@ -1159,9 +1166,9 @@ namespace SnooperMultiChannel
 
                 logger.Debug("Initiating PcmPlayer");
 
-                // Also indexes VoxChannels by channel - 1, and needs an open WCF channel to send
+                // Also finds the channel by its number, and needs an open WCF channel to send
                 // "pcm on".
-                VoxChannel ch = VoxChannels[channel - 1];
+                VoxChannel ch = VoxChannels.Find(s => s.ChannelNumber == channel);
 
                 ch.Channel.Client.Command("pcm on");
 
@@ -1175,12 +1182,18 @@ namespace SnooperMultiChannel
                 frmAudioPlaying frm = new frmAudioPlaying();
                 frm.lblText.Text = "Listening to audio on:\n'" + chDescr.GetChannelDescription(channel).DisplayName + "'";
                 // ShowDialog blocks until the listening window is closed. Streaming is then
-                // switched off and the player is dropped.
+                // switched off, unless the service has stopped meanwhile, and the player is dropped
+                // either way.
                 frm.ShowDialog();
 
-                ch.Channel.Client.Command("pcm off");
-
-                StopPlayer();
+                try
+                {
+                    ch.Channel?.Client.Command("pcm off");
+                }
+                finally
+                {
+                    StopPlayer();
+                }
             }
         }
 
@@ -1674,12 +1687,17 @@ namespace SnooperMultiChannel
 
         private async void btnSearchFiles_Click(object sender, EventArgs e)
         {
-            // A running duration pass checks the token before each file. The short delay lets it
-            // reach that check before a fresh source replaces this one.
-            cancelSource.Cancel();
-            await Task.Delay(100);
-            cancelSource.Dispose();
+            // A running duration pass checks the token before each file, and a running search
+            // after each channel. The short delay lets them reach that check before the old source
+            // is disposed. The new source is in place first, so a second click cancels this one.
+            CancellationTokenSource oldSource = cancelSource;
+            oldSource.Cancel();
             cancelSource = new CancellationTokenSource();
+            CancellationToken ct = cancelSource.Token;
+            await Task.Delay(100);
+            oldSource.Dispose();
+            if (ct.IsCancellationRequested)
+                return;
 
             List<AudioLengthItem> audioLengthList = new List<AudioLengthItem>();
             DateTime startdate = dateTimePicker1.Value;
@@ -1705,6 +1723,8 @@ namespace SnooperMultiChannel
                     for (int i = 1; i <= licCount; i++)
                     {
                         var list = await GetFilteredRecordingsAsync(i, startdate, stopdate);
+                        if (ct.IsCancellationRequested)
+                            return;
                         // The list is null when the channel's directory is missing, and
                         // AddRecordingToListView then adds nothing.
                         AddRecordingToListView(chDescr.GetChannelDescription(i).DisplayName, list, audioLengthList);
@@ -1730,6 +1750,8 @@ namespace SnooperMultiChannel
                     foreach (var i in addChannel)
                     {
                         var list = await GetFilteredRecordingsAsync(i, startdate, stopdate);
+                        if (ct.IsCancellationRequested)
+                            return;
                         AddRecordingToListView(chDescr.GetChannelDescription(i).DisplayName, list, audioLengthList);
                     }
                 }
@@ -1737,11 +1759,11 @@ namespace SnooperMultiChannel
             finally
             {
                 this.Cursor = Cursors.Default;
+                // Also when the search failed or was cancelled, so the list is not left frozen.
+                lvRecordings.ListViewItemSorter = listViewSorter;
+                KeepListViewSorted();
+                lvRecordings.EndUpdate();
             }
-
-            lvRecordings.ListViewItemSorter = listViewSorter;
-            KeepListViewSorted();
-            lvRecordings.EndUpdate();
 
             // Durations are filled in after the list is shown. The list entries hold the
             // ListViewItems to update.
