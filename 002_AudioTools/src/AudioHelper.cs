@@ -732,7 +732,8 @@ namespace AudioTools
         /// </summary>
         public static void SaveToMp3(string savetofilename, Mp3AudioInfo audioinfo, short[] pcmdata)
         {
-            // Save as mp3. The empty file GetTempFileName creates is the WAV's name without ".wav".
+            // Save as mp3. GetTempFileName creates an empty file; the WAV goes beside it with
+            // ".wav" added, and both are deleted at the end.
             string tempName = Path.GetTempFileName();
             string tempWavName = tempName + ".wav";
             if (File.Exists(tempWavName))
@@ -922,8 +923,8 @@ namespace AudioTools
 
 
         /// <summary>
-        /// MP3 playback blocks, polling every 100 ms until the device has stopped playing. Other files
-        /// go to SoundPlayer, which plays WAV.
+        /// MP3 playback blocks, polling every 100 ms until the device has stopped playing. Other
+        /// files go to SoundPlayer, which plays WAV.
         /// </summary>
         public static void PlayFile(string fileName)
         {
