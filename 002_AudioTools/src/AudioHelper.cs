@@ -492,7 +492,7 @@ namespace AudioTools
                 {
                     short value = 0;
                     for (int c = x; c < x + Channels && c < PcmData.Length; c++)
-                        value = Math.Max(value, (short)Math.Abs(PcmData[c]));
+                        value = Math.Max(value, Math.Abs(PcmData[c]));
 
                     // A zero sample gives Log10(0) = -infinity, so exact silence always counts as
                     // quiet.
@@ -560,10 +560,10 @@ namespace AudioTools
             // The factor maps the peak to short.MaxValue * scale. A peak of 16384 with scale 1
             // gives a factor of about 2.0.
             float samplesMax = PcmData.Max(element => Math.Abs((int)element));
-            float notornorm = (short.MaxValue * scale) / samplesMax;
+            float factor = (short.MaxValue * scale) / samplesMax;
             for (int i = 0; i < PcmData.Length; i++)
             {
-                int pcm32 = (int)Math.Round(PcmData[i] * notornorm);
+                int pcm32 = (int)Math.Round(PcmData[i] * factor);
                 var pcm16 = (short)pcm32;
                 PcmData[i] = pcm16;
             }
@@ -899,8 +899,8 @@ namespace AudioTools
         /// </summary>
         public static short[] AcmToPcm(short[] data)
         {
-            byte[] inRawMemStream = GetBytesFromShort(data);
-            return GetShortFromBytes(AudioHelper.acmDecoder.Decode(inRawMemStream, 0, inRawMemStream.Length));
+            byte[] encoded = GetBytesFromShort(data);
+            return GetShortFromBytes(AudioHelper.acmDecoder.Decode(encoded, 0, encoded.Length));
         }
 
         /// <summary>

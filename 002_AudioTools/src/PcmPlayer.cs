@@ -130,8 +130,7 @@ namespace AudioTools
 		/// </summary>
 		public long GetPosition()
 		{
-			long ret = waveOut.GetPosition();
-			return ret;
+			return waveOut.GetPosition();
 		}
 
 		public void Dispose()
