@@ -195,7 +195,7 @@ public class ViewerTests
             Mouse("OnMouseUp", b);
             return 0;
         });
-        Assert.True(Ui(() => Get<GraphSelection>("graphSelection").IsSelction()));
+        Assert.True(Ui(() => Get<GraphSelection>("graphSelection").IsSelection()));
         Assert.InRange(Selection.Min, 0.48, 0.52);
         Assert.InRange(Selection.Max, 1.18, 1.22);
         Assert.Equal((0.0, 2.0), (XMin, XMax));
@@ -219,7 +219,7 @@ public class ViewerTests
         short[] s = Samples;
         Assert.InRange(s.Skip(a).Take(b - a).Max(), 26100, 26300);
         Assert.InRange(s.Take(a - 1).Max(), 13000, 13200);
-        Click("btnInserSilence_Click");
+        Click("btnInsertSilence_Click");
         Assert.All(Samples.Skip(a).Take(b - a), v => Assert.Equal(0, v));
         Click("btnRemoveSegment_Click");
         Assert.InRange(Samples.Length, Rate * 3 / 2 - 3, Rate * 3 / 2);

@@ -59,7 +59,7 @@ namespace AudioViewer {
          }
       }
 
-      public bool IsSelction() {
+      public bool IsSelection() {
          return boxSelection != null;
       }
 

@@ -26,7 +26,7 @@ namespace AudioViewer {
          int decimateCount = 0;
          for(int count = start; count < stop; count++) {
             // Dividing by 32768 scales a short into [-1, 1).
-            double val = (double)data[count] / 32768.0;
+            double val = data[count] / 32768.0;
             if(val > max)
                max = val;
             if(val < min)
@@ -56,12 +56,12 @@ namespace AudioViewer {
          double square = 0;
          int decimateCount = 0;
          for(int count = start; count < stop; count++) {
-            double val = (double)data[count] / 32768.0;
+            double val = data[count] / 32768.0;
             square += val * val;
             if(++decimateCount >= dec) {
                // decimateCount has already been incremented here, so it equals the number of
                // samples summed, dec.
-               square = Math.Sqrt(square / (double)decimateCount);
+               square = Math.Sqrt(square / decimateCount);
                // Min holds the positive RMS and Max its negative, mirroring the envelope about
                // zero.
                returnData.Add(new MinMxPoint() { Min = square, Max = -square });
@@ -84,7 +84,7 @@ namespace AudioViewer {
          double[] returnData = new double[stop - start];
          int returnDataIndex = 0;
          for(int count = start; count < stop; count++) {
-            returnData[returnDataIndex++] = (double)data[count] / 32768.0;
+            returnData[returnDataIndex++] = data[count] / 32768.0;
          }
          return returnData;
       }

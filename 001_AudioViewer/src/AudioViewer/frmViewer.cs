@@ -79,9 +79,9 @@ namespace AudioViewer
                 // Count is the number of interleaved 16-bit values, two per frame in stereo. 88200
                 // values at 44100 Hz are 2 s mono or 1 s stereo. Only a channel count of exactly 2
                 // halves the time.
-                double totalTime = (double)pcmData.Count / (double)sampleRate;
+                double totalTime = (double)pcmData.Count / sampleRate;
                 if (channels == 2)
-                    totalTime /= (double)2;
+                    totalTime /= 2;
                 return totalTime;
             }
         }
@@ -210,8 +210,8 @@ namespace AudioViewer
                 this.currentFilename = filename;
 
                 double totalTime;
-                totalTime = (double)pcmData.Count / (double)sampleRate;
-                if (channels == 2) totalTime /= (double)2;
+                totalTime = (double)pcmData.Count / sampleRate;
+                if (channels == 2) totalTime /= 2;
 
                 // This draws only because toolStrip1 was re-enabled after the await.
                 // DisplayWaveGraph returns at once while the strip is disabled.
@@ -307,7 +307,7 @@ namespace AudioViewer
                 double totalTime = TotalTime;
                 // This is the time per stored value, not per frame. For 44100 Hz stereo it is
                 // 1/88200 s, so the indices below address the interleaved store directly.
-                double timePerSample = totalTime / (double)pcmData.Count;
+                double timePerSample = totalTime / pcmData.Count;
 
                 var xAxisScale = pane.XAxis.Scale;
 
@@ -386,14 +386,14 @@ namespace AudioViewer
                         // This is the number of stored values per plotted point, at least 1.
                         // 1,000,000 visible values at 2000 points give 500 per point. 1200 visible
                         // values give 0, which is raised to 1.
-                        int sampleRelationship = (int)((visibleSampleStop - visibleSampleStart) / dataPointsToShow);
+                        int sampleRelationship = (visibleSampleStop - visibleSampleStart) / dataPointsToShow;
 
                         pcmData.Decimate(Math.Max(sampleRelationship, 1), visibleSampleStart, visibleSampleStop, out peak, out rms);
 
                         int pcmPoints = peak.Count;
                         // From here on, timePerSample is the time per plotted point: 10 s drawn
                         // with 2000 points gives 5 ms each.
-                        timePerSample = totalDisplayLength/((double)pcmPoints);
+                        timePerSample = totalDisplayLength/pcmPoints;
 
                         // Point times start at the left edge of the view, not at zero.
                         timeData = Enumerable.Range(0, pcmPoints).Select(i => pane.XAxis.Scale.Min + i * timePerSample).ToArray();
@@ -431,10 +431,8 @@ namespace AudioViewer
 
         private void SetAllTimeInfo()
         {
-            var pane = zedGraphControl1.GraphPane;
-
             var selection = graphSelection.GetSelection();
-            if (graphSelection.IsSelction())
+            if (graphSelection.IsSelection())
             {
                 tsPosition.Text = GetFormattedTimeString(selection.Min);
                 tvLength.Text = GetFormattedTimeString(selection.Max - selection.Min);
@@ -575,7 +573,7 @@ namespace AudioViewer
             Cursor = Cursors.WaitCursor;
             try
             {
-                if (!graphSelection.IsSelction()) return;
+                if (!graphSelection.IsSelection()) return;
                 if (pcmData.Count == 0) return;
 
                 // This is the target peak on the -1..1 scale: a selection peaking at 0.4 is
@@ -649,7 +647,7 @@ namespace AudioViewer
             {
                 // One wheel notch is 120. Each notch up halves the range (0.25 for two); each notch
                 // down doubles it. Deltas smaller than 120 round to 0 and do nothing.
-                int zoom = (int)(e.Delta / 120);
+                int zoom = e.Delta / 120;
 
                 // positive values: zooming in (holding ctrl down)
                 if (zoom > 0)
@@ -861,15 +859,11 @@ namespace AudioViewer
             // value.
             if (pane.XAxis.Scale.Max - pane.XAxis.Scale.Min > 0.75)
             {
-                double zoomMax = pane.XAxis.Scale.Max;
-                double zoomMin = pane.XAxis.Scale.Min;
-                DisplayWaveGraph(zoomMin, zoomMax, dataPoints, false);
+                DisplayWaveGraph(pane.XAxis.Scale.Min, pane.XAxis.Scale.Max, dataPoints, false);
             }
             else if (pane.XAxis.Scale.Max - pane.XAxis.Scale.Min <= 0.75)
             {
-                double zoomMax = pane.XAxis.Scale.Max;
-                double zoomMin = pane.XAxis.Scale.Min;
-                DisplayWaveGraph(zoomMin, zoomMax, dataPoints, true);
+                DisplayWaveGraph(pane.XAxis.Scale.Min, pane.XAxis.Scale.Max, dataPoints, true);
             }
         }
 
@@ -933,9 +927,9 @@ namespace AudioViewer
         /// <summary>
         /// Replaced selected area with silence
         /// </summary>
-        private void btnInserSilence_Click(object sender, EventArgs e)
+        private void btnInsertSilence_Click(object sender, EventArgs e)
         {
-            if (!graphSelection.IsSelction()) return;
+            if (!graphSelection.IsSelection()) return;
 
             int start;
             int stop;
@@ -952,7 +946,7 @@ namespace AudioViewer
         /// </summary>
         private void btnIncreaseVolume_Click(object sender, EventArgs e)
         {
-            if (!graphSelection.IsSelction()) return;
+            if (!graphSelection.IsSelection()) return;
 
             int start;
             int stop;
@@ -969,7 +963,7 @@ namespace AudioViewer
         /// </summary>
         private void btnDecreaseVolume_Click(object sender, EventArgs e)
         {
-            if (!graphSelection.IsSelction()) return;
+            if (!graphSelection.IsSelection()) return;
 
             int start;
             int stop;
@@ -985,13 +979,10 @@ namespace AudioViewer
         /// </summary>
         private void btnRemoveSegment_Click(object sender, EventArgs e)
         {
-            if (!graphSelection.IsSelction()) return;
+            if (!graphSelection.IsSelection()) return;
             this.Cursor = Cursors.WaitCursor;
             try
             {
-
-                GraphPane pane = zedGraphControl1.GraphPane;
-
                 int start;
                 int stop;
                 GetSelectionOrView(out start, out stop);
@@ -1005,8 +996,6 @@ namespace AudioViewer
                 }
                 pcmData.Dispose();
                 pcmData = new PcmDataStore(diskStorage);
-
-                double totalTime = TotalTime;
 
                 graphSelection.RemoveSelection();
                 isChanged = true;
@@ -1026,7 +1015,7 @@ namespace AudioViewer
             this.Cursor = Cursors.WaitCursor;
             try
             {
-                if (!graphSelection.IsSelction()) return;
+                if (!graphSelection.IsSelection()) return;
 
                 GraphPane pane = zedGraphControl1.GraphPane;
 
@@ -1177,7 +1166,7 @@ namespace AudioViewer
 
             int start;
             int stop;
-            if (graphSelection.IsSelction())
+            if (graphSelection.IsSelection())
             {
                 GetSelectionOrView(out start, out stop);
                 // startPlayPosition must be the time of the same sample as start, because
@@ -1243,7 +1232,7 @@ namespace AudioViewer
         private void PlayerStopped()
         {
 
-            if (graphSelection.IsSelction())
+            if (graphSelection.IsSelection())
             {
                 UpdatePlayTimeInfo();
                 cursorLine.DrawTimeLine(graphSelection.GetSelection().Min, true);
@@ -1256,7 +1245,6 @@ namespace AudioViewer
             tsStatusbar.Text = "Ready";
             SetAllTimeInfo();
 
-            GraphPane pane = zedGraphControl1.GraphPane;
             // Drops the player so the next Play builds a new one from the current cursor or
             // selection.
             player.Dispose();
@@ -1284,7 +1272,7 @@ namespace AudioViewer
             {
                 double currentPos = GetPlayerPosition();
 
-                if (graphSelection.IsSelction())
+                if (graphSelection.IsSelection())
                 {
                     // Playback of a selection is stopped here once the position passes its end,
                     // and the displayed position is held at that end.
@@ -1317,7 +1305,7 @@ namespace AudioViewer
             // This undoes the offset set in btnPlay_Click. Halving the bytes gives 16-bit values,
             // dividing by the rate gives seconds, and stereo halves again. At 44100 Hz stereo,
             // 176400 bytes played are 88200 values, or 1 s after startPlayPosition.
-            double currentPos = ((double)(player.GetPosition() / 2)) / (double)sampleRate;
+            double currentPos = ((double)(player.GetPosition() / 2)) / sampleRate;
             if (channels == 2)
                 currentPos /= 2;
             // The player counts from where its stream was positioned, not from the file start, so
@@ -1409,7 +1397,7 @@ namespace AudioViewer
             StopPlayer();
             // Near a selection edge, the press starts a resize and the control's own zoom and pan
             // are switched off. Anywhere else it clears the selection and moves the cursor.
-            if (!IsRezising)
+            if (!IsResizing)
             {
                 graphSelection.RemoveSelection();
                 SetCursorFromMouseCoords(e);
@@ -1483,7 +1471,7 @@ namespace AudioViewer
 
         private bool zedGraphControl1_MouseUpEvent(ZedGraphControl sender, MouseEventArgs e)
         {
-            if (!graphSelection.IsSelction())
+            if (!graphSelection.IsSelection())
             {
                 SetCursorFromMouseCoords(e);
             }
@@ -1494,7 +1482,7 @@ namespace AudioViewer
                 cursorLine.DrawTimeLine(RoundToNearestSample(graphSelection.GetSelection().Min), true);
             }
 
-            IsRezising = false;
+            IsResizing = false;
             IsBeginResize = false;
             
             SetDefaultCursor();
@@ -1511,7 +1499,7 @@ namespace AudioViewer
             GraphPane pane = zedGraphControl1.GraphPane;
             // Moves the view one full width to the right, stopping at the end of the file. In a 12
             // s file, 0–5 s becomes 5–10 s and then 7–12 s.
-            double scrollWidth = (pane.XAxis.Scale.Max - pane.XAxis.Scale.Min) / (double)1;
+            double scrollWidth = (pane.XAxis.Scale.Max - pane.XAxis.Scale.Min) / 1;
 
             double right = TotalTime - pane.XAxis.Scale.Max;
             pane.XAxis.Scale.Max += Math.Min(scrollWidth, right);
@@ -1531,19 +1519,19 @@ namespace AudioViewer
             if (IsBeginResize)
             {
                 Cursor.Current = Cursors.VSplit;
-                if (reziseType == ResizeType.Left)
+                if (resizeType == ResizeType.Left)
                 {
                     graphSelection.ChangeStartPos(x);
                     zedGraphControl1.Refresh();
                 }
 
-                if (reziseType == ResizeType.Right)
+                if (resizeType == ResizeType.Right)
                 {
                     graphSelection.SetEndPos(x);
                     zedGraphControl1.Refresh();
                 }
 
-                if (reziseType == ResizeType.Move)
+                if (resizeType == ResizeType.Move)
                 {
                     graphSelection.MoveStartPos(x);
                     zedGraphControl1.Refresh();
@@ -1568,15 +1556,15 @@ namespace AudioViewer
             Move = 2
         }
 
-        bool IsRezising = false;
+        bool IsResizing = false;
         bool IsBeginResize = false;
-        ResizeType reziseType;
+        ResizeType resizeType;
 
         private void FindSelectionEdges(double x, double y)
         {
             GraphPane pane = zedGraphControl1.GraphPane;
-            IsRezising = false;
-            if (graphSelection.IsSelction())
+            IsResizing = false;
+            if (graphSelection.IsSelection())
             {
                 DataStore.MinMxPoint selectionMinMax = graphSelection.GetSelection();
                 selectionMinMax.Min = pane.XAxis.Scale.Transform(selectionMinMax.Min);
@@ -1587,8 +1575,8 @@ namespace AudioViewer
                 if (x > selectionMinMax.Min - 5 && x < selectionMinMax.Min + 5)
                 {
                     // left
-                    IsRezising = true;
-                    reziseType = ResizeType.Left;
+                    IsResizing = true;
+                    resizeType = ResizeType.Left;
                     SetResizeCursor();
                     return;
                 }
@@ -1596,8 +1584,8 @@ namespace AudioViewer
                 if (x > selectionMinMax.Max - 5 && x < selectionMinMax.Max + 5)
                 {
                     // right
-                    IsRezising = true;
-                    reziseType = ResizeType.Right;
+                    IsResizing = true;
+                    resizeType = ResizeType.Right;
                     SetResizeCursor();
                     return;
                 }
@@ -1699,7 +1687,7 @@ namespace AudioViewer
         {
             // count is turned into elapsed time and shown as a clock: 88200 at 44100 Hz gives
             // "00:00:02.000".
-            TimeSpan t = TimeSpan.FromMilliseconds((double)count / (double)sampleRate * 1000);
+            TimeSpan t = TimeSpan.FromMilliseconds((double)count / sampleRate * 1000);
             dtmfstring += String.Format("{0} - {1}\n", new System.DateTime(t.Ticks).ToString("HH:mm:ss.fff"), dtmf);
         }
 
@@ -1922,7 +1910,7 @@ namespace AudioViewer
             this.toolStripButton11.Name = "toolStripButton11";
             this.toolStripButton11.Size = new System.Drawing.Size(23, 22);
             this.toolStripButton11.Text = "Replace selection with silence";
-            this.toolStripButton11.Click += new System.EventHandler(this.btnInserSilence_Click);
+            this.toolStripButton11.Click += new System.EventHandler(this.btnInsertSilence_Click);
             // 
             // btnIncreaseVolume
             // 

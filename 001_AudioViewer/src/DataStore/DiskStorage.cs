@@ -149,10 +149,10 @@ namespace DataStore
             byte[] input = new byte[readSize];
 
             using (FileStream fStream = new FileStream(filename, FileMode.Open, FileAccess.Read))
-            using (BufferedStream mAssessor = new BufferedStream(fStream))
+            using (BufferedStream accessor = new BufferedStream(fStream))
             {
-                mAssessor.Seek(pos * elementSize, System.IO.SeekOrigin.Begin);
-                int num = mAssessor.Read(input, 0, readSize);
+                accessor.Seek(pos * elementSize, System.IO.SeekOrigin.Begin);
+                int num = accessor.Read(input, 0, readSize);
                 // Copies only the bytes actually read. Any remainder of output stays at default.
                 System.Buffer.BlockCopy(input, 0, output, 0, num);
                 return output;
@@ -181,10 +181,10 @@ namespace DataStore
             System.Buffer.BlockCopy(input, 0, output, 0, writeSize);
 
             using (FileStream fStream = new FileStream(filename, FileMode.Open, FileAccess.Write))
-            using (BufferedStream mAssessor = new BufferedStream(fStream))
+            using (BufferedStream accessor = new BufferedStream(fStream))
             {
-                mAssessor.Seek(pos * elementSize, System.IO.SeekOrigin.Begin);
-                mAssessor.Write(output, 0, writeSize);
+                accessor.Seek(pos * elementSize, System.IO.SeekOrigin.Begin);
+                accessor.Write(output, 0, writeSize);
             }
         }
 
