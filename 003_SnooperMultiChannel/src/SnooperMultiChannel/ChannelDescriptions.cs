@@ -84,7 +84,7 @@ namespace SnooperMultiChannel
                 result = (ChannelDescription)xml.Deserialize(tr);
             }
 
-            return result as ChannelDescription;
+            return result;
         }
 
     }

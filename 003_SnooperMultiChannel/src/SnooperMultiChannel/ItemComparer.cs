@@ -29,8 +29,8 @@ namespace SnooperMultiChannel
             else if (itemB == null) compareResult = 1;
             if (itemA == itemB) compareResult = 0;
 
-            string orginalDate = itemA.SubItems[Column].Text.ToString(CultureInfo.InvariantCulture);
-            string newDate = itemB.SubItems[Column].Text.ToString(CultureInfo.InvariantCulture);
+            string orgText = itemA.SubItems[Column].Text;
+            string nwText = itemB.SubItems[Column].Text;
 
             if (Column == 1)//last write time
             {
@@ -38,8 +38,8 @@ namespace SnooperMultiChannel
                 DateTime nwDate = DateTime.MinValue;
                 // A text that fails the exact format leaves DateTime.MinValue, so unparsable dates
                 // sort before all valid ones.
-                DateTime.TryParseExact(orginalDate, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out orgDate);
-                DateTime.TryParseExact(newDate, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out nwDate);
+                DateTime.TryParseExact(orgText, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out orgDate);
+                DateTime.TryParseExact(nwText, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out nwDate);
                 compareResult = DateTime.Compare(orgDate, nwDate);
             }
             else if (Column == 3)//size
@@ -48,24 +48,24 @@ namespace SnooperMultiChannel
                 int nwToBytes = 1;
                 // The checks run in order and the later match wins; a text holding none of the
                 // units counts as plain bytes.
-                if (orginalDate.Contains("KB"))
+                if (orgText.Contains("KB"))
                     orgToBytes = 1024;
-                if (orginalDate.Contains("MB"))
+                if (orgText.Contains("MB"))
                     orgToBytes = 1024 * 1024;
-                if (orginalDate.Contains("GB"))
+                if (orgText.Contains("GB"))
                     orgToBytes = 1024 * 1024 * 1024;
-                if (newDate.Contains("KB"))
+                if (nwText.Contains("KB"))
                     nwToBytes = 1024;
-                if (newDate.Contains("MB"))
+                if (nwText.Contains("MB"))
                     nwToBytes = 1024 * 1024;
-                if (newDate.Contains("GB"))
+                if (nwText.Contains("GB"))
                     nwToBytes = 1024 * 1024 * 1024;
 
                 // Commas go as thousands separators and the units are stripped, KB, MB and GB
                 // before the lone B. For example "1,536 KB" becomes 1536 and gives 1536 * 1024 =
                 // 1572864 bytes.
-                string orgfilesize = orginalDate.Replace(",", "").Replace("KB", "").Replace("MB", "").Replace("GB", "").Replace("B", "").Trim();
-                string nwfilesize = newDate.Replace(",", "").Replace("KB", "").Replace("MB", "").Replace("GB", "").Replace("B", "").Trim();
+                string orgfilesize = orgText.Replace(",", "").Replace("KB", "").Replace("MB", "").Replace("GB", "").Replace("B", "").Trim();
+                string nwfilesize = nwText.Replace(",", "").Replace("KB", "").Replace("MB", "").Replace("GB", "").Replace("B", "").Trim();
                 double org = orgToBytes * Convert.ToDouble(orgfilesize, CultureInfo.InvariantCulture);
                 double nw = nwToBytes * Convert.ToDouble(nwfilesize, CultureInfo.InvariantCulture);
 
@@ -78,8 +78,8 @@ namespace SnooperMultiChannel
                 TimeSpan nwTS = TimeSpan.MinValue;
                 // The hh field stops at 23, so durations of a day or more fail to parse and keep
                 // TimeSpan.MinValue.
-                TimeSpan.TryParseExact(orginalDate, "hh\\:mm\\:ss", CultureInfo.InvariantCulture, TimeSpanStyles.None, out orgTS);
-                TimeSpan.TryParseExact(newDate, "hh\\:mm\\:ss", CultureInfo.InvariantCulture, TimeSpanStyles.None, out nwTS);
+                TimeSpan.TryParseExact(orgText, "hh\\:mm\\:ss", CultureInfo.InvariantCulture, TimeSpanStyles.None, out orgTS);
+                TimeSpan.TryParseExact(nwText, "hh\\:mm\\:ss", CultureInfo.InvariantCulture, TimeSpanStyles.None, out nwTS);
                 compareResult = TimeSpan.Compare(orgTS, nwTS);
             }
             else

@@ -178,7 +178,7 @@ namespace SnooperMultiChannel
 
 
 
-        private void Form1_Load(object sender, EventArgs e)
+        private void frmMain_Load(object sender, EventArgs e)
         {
             // Unhandled exceptions from the UI thread and the app domain are only logged.
             Application.ThreadException += new System.Threading.ThreadExceptionEventHandler(Application_ThreadException);
@@ -260,7 +260,6 @@ namespace SnooperMultiChannel
             for (int i = 0; i < numChannels; i++)
                 rmsCounter.Add(i);
 
-            int w = SystemInformation.VerticalScrollBarWidth;
             TreeViewClearChannels();
         }
 
@@ -613,7 +612,7 @@ namespace SnooperMultiChannel
                 try
                 {
                     CloseWcfChannel(ch);
-                    SetChannelVisualOff(Convert.ToInt32(ch.ChannelNumber));
+                    SetChannelVisualOff(ch.ChannelNumber);
                 }
                 catch (Exception ex)
                 {
@@ -638,7 +637,7 @@ namespace SnooperMultiChannel
 
             lock (locker)
             {
-                // CloadAllVoxChannels also stops and clears the watchdog list, hence the shared
+                // CloseAllVoxChannels also stops and clears the watchdog list, hence the shared
                 // lock. Each PCM event resets that channel's 15 second timeout.
                 WatchDog dog = WatchDogs.Find(s => ((VoxChannel)s.Tag).ChannelNumber == channelNo);
                 if (dog != null)
@@ -849,7 +848,7 @@ namespace SnooperMultiChannel
             // else. The channel comes from the group box Tag.
             foreach (var c in flowLayoutPanel1.Controls)
             {
-                ChannelDisplayControl.ChannelDisplay ch = (ChannelDisplayControl.ChannelDisplay)(Control)c;
+                ChannelDisplayControl.ChannelDisplay ch = (ChannelDisplayControl.ChannelDisplay)c;
                 if (i == (int)ch.grpBox.Tag)
                     return ch;
             }
