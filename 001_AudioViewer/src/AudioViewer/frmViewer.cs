@@ -1499,7 +1499,7 @@ namespace AudioViewer
             GraphPane pane = zedGraphControl1.GraphPane;
             // Moves the view one full width to the right, stopping at the end of the file. In a 12
             // s file, 0–5 s becomes 5–10 s and then 7–12 s.
-            double scrollWidth = (pane.XAxis.Scale.Max - pane.XAxis.Scale.Min) / 1;
+            double scrollWidth = pane.XAxis.Scale.Max - pane.XAxis.Scale.Min;
 
             double right = TotalTime - pane.XAxis.Scale.Max;
             pane.XAxis.Scale.Max += Math.Min(scrollWidth, right);
